@@ -233,7 +233,7 @@ namespace TelroNix
 							CCType = CC_EN_ROUTE;
 						else
 						{
-							if (valid.Equals("6014"))
+							if (valid.Equals("6011"))
 								CCType = CC_DISCOVER;
 							else
 							{
