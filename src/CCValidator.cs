@@ -360,7 +360,7 @@ namespace TelroNix
 		{
 			get
 			{
-				if (ValidExpiry())
+				if (!ValidExpiry())
 					return true;
 				else
 					return false;
