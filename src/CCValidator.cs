@@ -344,7 +344,7 @@ namespace TelroNix
 					return false;
 				else
 				{
-					if(CreditCardType() == CC_ISRACARD_REGULAR)
+					if(CreditCardType() == CC_ISRACARD_REGULAR && CCNumber.Length != 16)
 					{
 						if(IsMod11Valid() && ValidLength())
 							return true;

@@ -81,6 +81,7 @@ namespace TelroNix.Tests
 		[InlineData("12345678", false)]
 		[InlineData("123456789", true)]
 		[InlineData("123456788", false)]
+		[InlineData("6200000000000005", true)]
 		[InlineData("", false)]
 		public void NumberPassesOnlyItsChecksumAndLength(string number, bool valid)
 		{
