@@ -70,40 +70,40 @@ namespace TelroNix
         /// </summary>
         public static bool TestIsraeliID(string strID)
         {
-            bool flag = false;
-            int num = 0;
-            int num2 = 1;
-            int num3 = 0;
+            bool result = false;
+            int digit = 0;
+            int position = 1;
+            int sum = 0;
             strID = NumbersOnly(strID);
-            if (strID.Length != 9) { return flag; }
-            string str = strID[strID.Length - 1].ToString();
+            if (strID.Length != 9) { return result; }
+            string checkDigit = strID[strID.Length - 1].ToString();
             for (int i = 1; i < 9; i++)
             {
-                num = Convert.ToInt32(strID.Substring(i - 1, 1));
-                if ((num2 % 2) == 0)
+                digit = Convert.ToInt32(strID.Substring(i - 1, 1));
+                if ((position % 2) == 0)
                 {
-                    num *= 2;
-                    string str2 = num.ToString();
-                    for (int j = 0; j < str2.Length; j++)
+                    digit *= 2;
+                    string doubled = digit.ToString();
+                    for (int j = 0; j < doubled.Length; j++)
                     {
-                        num3 += Convert.ToInt32(str2.Substring(j, 1));
+                        sum += Convert.ToInt32(doubled.Substring(j, 1));
                     }
                 }
                 else
                 {
-                    num3 += num;
+                    sum += digit;
                 }
-                num2++;
+                position++;
             }
             // Keeps only the last character of 10 - (sum % 10), so a sum of 30 gives "10", which
             // becomes a check digit of 0.
-            string stra = Convert.ToString(10 - (num3 % 10)).Substring(Convert.ToString(10 - (num3 % 10)).Length - 1);
-            int num5 = Convert.ToInt32(stra);
-            if (Convert.ToInt32(str) == num5)
+            string expectedDigit = Convert.ToString(10 - (sum % 10)).Substring(Convert.ToString(10 - (sum % 10)).Length - 1);
+            int expected = Convert.ToInt32(expectedDigit);
+            if (Convert.ToInt32(checkDigit) == expected)
             {
-                flag = true;
+                result = true;
             }
-            return flag;
+            return result;
         }
 		/// <summary>
 		/// Weights run 9 down to 1 from the left, and an 8-digit number is padded with a leading
