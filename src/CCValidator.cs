@@ -180,17 +180,17 @@ namespace TelroNix
 		private static bool ValidExpiry()
 		{
 			bool result = false;
-			int today = DateTime.Now.Year;
+			int thisYear = DateTime.Now.Year;
 
 			// Validate the month entered
 			if (Convert.ToInt32(CCExpM) < 1 || Convert.ToInt32(CCExpM) > 12)
 				return result;
 			else
-				if (Convert.ToInt32(CCExpY) < today)
+				if (Convert.ToInt32(CCExpY) < thisYear)
 					return result;
 
 			// In the current year, the month must be later than the current month.
-			if (Convert.ToInt32(CCExpY) == today)
+			if (Convert.ToInt32(CCExpY) == thisYear)
 				if (Convert.ToInt32(CCExpM) <= DateTime.Now.Month)
 					return result;
 
@@ -214,26 +214,26 @@ namespace TelroNix
 					CCType = CC_ISRACARD_REGULAR;
 				else
 				{
-					string valid;
+					string firstFour;
 
 					if (CCNumber.Length > 4)
-						valid = CCNumber.Substring(0,4);
+						firstFour = CCNumber.Substring(0,4);
 					else
-						valid = CCNumber;
+						firstFour = CCNumber;
 
 					string begin34 = CCNumber.Substring(0,2);
 
 					// Four-digit prefixes are tested before two-digit ones, and Visa's leading 4
 					// is tested last. Reordering these checks changes the detected type.
-					if(valid.Equals("1800") || valid.Equals("2131"))
+					if(firstFour.Equals("1800") || firstFour.Equals("2131"))
 						CCType = CC_JCB;
 					else
 					{
-						if (valid.Equals("2014") || valid.Equals("2149"))
+						if (firstFour.Equals("2014") || firstFour.Equals("2149"))
 							CCType = CC_EN_ROUTE;
 						else
 						{
-							if (valid.Equals("6011"))
+							if (firstFour.Equals("6011"))
 								CCType = CC_DISCOVER;
 							else
 							{
