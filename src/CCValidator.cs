@@ -30,7 +30,7 @@ namespace TelroNix
 		private static string NumbersOnly(string Number)
 		{
 			Regex remove = new Regex("[^0-9]");
-			return remove.Replace(Number, "").ToString();
+			return remove.Replace(Number, "");
 		}
 
 		private static bool IsMod10Valid()
